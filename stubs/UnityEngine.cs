@@ -46,7 +46,7 @@ namespace UnityEngine {
 				foreach (var b in behaviours)
 					b.Call ("Update");
 				foreach (var r in routines.ToList ())
-					if (routines.Contains (r) && r.owner != null && r.due <= now + 1e-6)
+					if (routines.Contains (r) && r.due <= now + 1e-6)
 						Step (r);
 				foreach (var go in doomed.OfType<GameObject> ()) {
 					(go.transform.up?.children ?? roots).Remove (go.transform);
