@@ -45,11 +45,14 @@ public class GameTests {
 	}
 
 	/// <summary>
-	/// The tally label of the spawned mission, which is tagged Mission1 to Mission6.
+	/// The spawned mission's number, from its tag Mission1 to Mission6.
 	/// </summary>
+	int Spawned {
+		get { return int.Parse (Goal.transform.parent.tag.Substring (7)) - 1; }
+	}
+
 	Text Tally(){
-		var tallies = new [] { logic.hitAndRun, logic.noParking, logic.crossedRedLine, logic.overspeeding, logic.onewayLane, logic.trafficJam };
-		return tallies [int.Parse (Goal.transform.parent.tag.Substring (7)) - 1];
+		return new [] { logic.hitAndRun, logic.noParking, logic.crossedRedLine, logic.overspeeding, logic.onewayLane, logic.trafficJam } [Spawned];
 	}
 
 	[Fact]
@@ -64,7 +67,7 @@ public class GameTests {
 		Assert.False (logic.missionPanel.activeSelf);
 		var spawned = Goal.transform.parent;
 		Assert.Equal (logic.transform.position.ToString (), spawned.position.ToString ());
-		int time = new [] { 80, 90, 120, 100, 120 } [int.Parse (spawned.tag.Substring (7)) - 1];
+		int time = new [] { 80, 90, 120, 100, 120 } [Spawned];
 		Assert.Equal ("Time : " + time, announced);
 		Do ("wait 1");
 		Assert.Equal ("Time : " + (time - 1), logic.timeText.text);
