@@ -6,6 +6,7 @@ public class UIController : MonoBehaviour {
 		// WaitForSeconds uses scaled time, so a paused timeScale of 0 would stop the delayed load
 		// from ever running.
 		Time.timeScale=1.0f;
+		StopCoroutine ("stop");
 
 		ConsoliAds.Instance.ShowInterstitial (2);
 
@@ -55,13 +56,14 @@ public class UIController : MonoBehaviour {
 		pauseMenu.SetActive (true);
 
 		// The pause waits 0.2 seconds of scaled time, so the menu appears before time stops.
-		StartCoroutine (stop ());
+		StartCoroutine ("stop");
 		ConsoliAds.Instance.ShowInterstitial (3);
 	}
 
 	public void Resume(GameObject pauseMenu)
 	{
 		pauseMenu.SetActive (false);
+		StopCoroutine ("stop");
 		Time.timeScale = 1.0F;
 	}
 

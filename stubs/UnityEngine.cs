@@ -272,8 +272,12 @@ namespace UnityEngine {
 			Engine.Start (this, routine, null);
 		}
 
-		public void StartCoroutine(string methodName, object value){
-			StartCoroutine ((IEnumerator)Call (methodName, value));
+		public void StartCoroutine(string methodName, object value = null){
+			Engine.Start (this, (IEnumerator)(value == null ? Call (methodName) : Call (methodName, value)), methodName);
+		}
+
+		public void StopCoroutine(string methodName){
+			CancelInvoke (methodName);
 		}
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate){

@@ -159,6 +159,8 @@ public class GameTests {
 		Do ("click UIController.PauseMenu PauseMenu", "wait 0.3", "click UIController.Restart");
 		Assert.Equal (1, Time.timeScale);
 		Assert.Contains ("Application.LoadLevel Level", Logged ());
+		Do ("click UIController.PauseMenu PauseMenu", "wait 0.1", "click UIController.LoadLevel Garage", "wait 1.1");
+		Assert.Contains ("Application.LoadLevel Garage", Logged ());
 	}
 
 	[Fact]
@@ -176,6 +178,8 @@ public class GameTests {
 		Assert.Null (GameObject.Find ("PauseMenu"));
 		Do ("wait 2.1");
 		Assert.Null (Goal);
+		Do ("click UIController.PauseMenu PauseMenu", "wait 0.1", "click UIController.Resume PauseMenu", "wait 0.3");
+		Assert.Equal (1, Time.timeScale);
 	}
 
 	[Fact]
