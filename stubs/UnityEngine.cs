@@ -30,7 +30,7 @@ namespace UnityEngine {
 		internal class Routine {
 			internal MonoBehaviour owner;
 			internal IEnumerator steps;
-			internal string invoke;
+			internal string name;
 			internal double due;
 		}
 
@@ -68,8 +68,8 @@ namespace UnityEngine {
 			Application.loadedLevel = 0;
 		}
 
-		internal static void Start(MonoBehaviour owner, IEnumerator steps, string invoke){
-			var r = new Routine { owner = owner, steps = steps, invoke = invoke };
+		internal static void Start(MonoBehaviour owner, IEnumerator steps, string name){
+			var r = new Routine { owner = owner, steps = steps, name = name };
 			routines.Add (r);
 			Step (r);
 		}
@@ -285,7 +285,7 @@ namespace UnityEngine {
 		}
 
 		public void CancelInvoke(string methodName){
-			Engine.routines.RemoveAll (r => r.owner == this && r.invoke == methodName);
+			Engine.routines.RemoveAll (r => r.owner == this && r.name == methodName);
 		}
 
 		IEnumerator Repeat(string methodName, float time, float repeatRate){
