@@ -29,7 +29,7 @@ public class LogicController : MonoBehaviour {
 
 	public Image bustedFill;
 
-	GameObject GO;
+	GameObject spawnedMission;
 
 	bool missionOver;
 
@@ -137,13 +137,13 @@ public class LogicController : MonoBehaviour {
 		else
 			timeText.text = "Time : " + time;
 
-		// GO stays null until offMissionPanel spawns the first mission, so the pointers stay
-		// hidden during the opening panel.
-		if (GO != null) {
+		// spawnedMission stays null until offMissionPanel spawns the first mission, so the pointers
+		// stay hidden during the opening panel.
+		if (spawnedMission != null) {
 
 			// The spawned prefab must have a MissionComplete in its children, or this throws every
 			// frame.
-			if (GO.GetComponentInChildren<MissionComplete> ().isComplete == true) {
+			if (spawnedMission.GetComponentInChildren<MissionComplete> ().isComplete == true) {
 				DestroyMissions ();
 				StartCoroutine (NewMission ());
 			}
@@ -152,9 +152,9 @@ public class LogicController : MonoBehaviour {
 			arrow_2.gameObject.SetActive(true);
 
 			// Both pointers aim at a child named "Agent", which every mission prefab must contain.
-			arrow.transform.LookAt((GO.transform.Find("Agent")).transform);
+			arrow.transform.LookAt((spawnedMission.transform.Find("Agent")).transform);
 
-			arrow_2.transform.LookAt((GO.transform.Find("Agent")).transform);
+			arrow_2.transform.LookAt((spawnedMission.transform.Find("Agent")).transform);
 		}
 
 		// Re-read every frame, so the label text is the stored source of each tally.
@@ -372,7 +372,7 @@ public class LogicController : MonoBehaviour {
 		yield return new WaitForSeconds (3);
 		// Spawns at this controller's position. missionsPref needs an entry for every index
 		// Missions can pick.
-		GO = (GameObject)Instantiate (missionsPref [mission_number], gameObject.transform.position, Quaternion.identity);
+		spawnedMission = (GameObject)Instantiate (missionsPref [mission_number], gameObject.transform.position, Quaternion.identity);
 		missionPanel.SetActive (false);
 		// First tick after 1 second, then one every second.
 		InvokeRepeating ("TimeCountDown", 1, 1);
