@@ -152,9 +152,9 @@ public class LogicController : MonoBehaviour {
 			arrow_2.gameObject.SetActive(true);
 
 			// Both pointers aim at a child named "Agent", which every mission prefab must contain.
-			arrow.transform.LookAt((spawnedMission.transform.Find("Agent")).transform);
+			arrow.LookAt(spawnedMission.transform.Find("Agent"));
 
-			arrow_2.transform.LookAt((spawnedMission.transform.Find("Agent")).transform);
+			arrow_2.LookAt(spawnedMission.transform.Find("Agent"));
 		}
 
 		// Re-read every frame, so the label text is the stored source of each tally.
@@ -269,63 +269,63 @@ public class LogicController : MonoBehaviour {
 			if (mission_number == 0) {
 				// int.Parse throws if the token is not a whole number, so the label format must be
 				// kept.
-				hit_run_win_count = int.Parse (hitAndRunString [0].ToString ());
+				hit_run_win_count = int.Parse (hitAndRunString [0]);
 				++hit_run_win_count;
-				hitAndRun.text = "" + hit_run_win_count + " " + hitAndRunString [1].ToString () + " " + hitAndRunString [2].ToString ();
+				hitAndRun.text = hit_run_win_count + " " + hitAndRunString [1] + " " + hitAndRunString [2];
 			}
 
 			else if (mission_number == 1) {
-				no_parking_win_count = int.Parse (noParkingString [0].ToString ());
+				no_parking_win_count = int.Parse (noParkingString [0]);
 				++no_parking_win_count;
-				noParking.text = "" + no_parking_win_count + " " + noParkingString [1].ToString () + " " + noParkingString [2].ToString ();
+				noParking.text = no_parking_win_count + " " + noParkingString [1] + " " + noParkingString [2];
 			} else if (mission_number == 2) {
-				crossed_redline_win_count = int.Parse (crossedRedLineString [0].ToString ());
+				crossed_redline_win_count = int.Parse (crossedRedLineString [0]);
 				++crossed_redline_win_count;
-				crossedRedLine.text = "" + crossed_redline_win_count + " " + crossedRedLineString [1].ToString () + " " + crossedRedLineString [2].ToString ();
+				crossedRedLine.text = crossed_redline_win_count + " " + crossedRedLineString [1] + " " + crossedRedLineString [2];
 			} 
 			else if (mission_number == 3) {
-				overspeeding_win_count = int.Parse (overspeedingString [0].ToString ());
+				overspeeding_win_count = int.Parse (overspeedingString [0]);
 				++overspeeding_win_count;
-				overspeeding.text = "" + overspeeding_win_count + " " + overspeedingString [1].ToString () + " " + overspeedingString [2].ToString ();
+				overspeeding.text = overspeeding_win_count + " " + overspeedingString [1] + " " + overspeedingString [2];
 			} else if (mission_number == 4) {
-				oneway_lane_win_count = int.Parse (onewayLaneString [0].ToString ());
+				oneway_lane_win_count = int.Parse (onewayLaneString [0]);
 				++oneway_lane_win_count;
-				onewayLane.text = "" + oneway_lane_win_count + " " + onewayLaneString [1].ToString () + " " + onewayLaneString [2].ToString ();
+				onewayLane.text = oneway_lane_win_count + " " + onewayLaneString [1] + " " + onewayLaneString [2];
 			} else if (mission_number == 5) {
-				traffic_jam_win_count = int.Parse (trafficJamString [0].ToString ());
+				traffic_jam_win_count = int.Parse (trafficJamString [0]);
 				++traffic_jam_win_count;
-				trafficJam.text = "" + traffic_jam_win_count + " " + trafficJamString [1].ToString () + " " + trafficJamString [2].ToString ();
+				trafficJam.text = traffic_jam_win_count + " " + trafficJamString [1] + " " + trafficJamString [2];
 			}
 		} 
 		else if (win_or_loss.Equals ("loss")) {
 			if (mission_number == 0) {
 				// Losses are read from token 2, and the middle token is written back unchanged.
-				hit_run_loss_count = int.Parse (hitAndRunString [2].ToString ());
+				hit_run_loss_count = int.Parse (hitAndRunString [2]);
 				++hit_run_loss_count;
-				hitAndRun.text = "" + hitAndRunString [0].ToString () + " " + hitAndRunString [1].ToString () + " " + hit_run_loss_count;
+				hitAndRun.text = hitAndRunString [0] + " " + hitAndRunString [1] + " " + hit_run_loss_count;
 			}
 
 			else if (mission_number == 1) {
-				no_parking_loss_count = int.Parse (noParkingString [2].ToString ());
+				no_parking_loss_count = int.Parse (noParkingString [2]);
 				++no_parking_loss_count;
-				noParking.text = "" + noParkingString [0].ToString () + " " + noParkingString [1].ToString () + " " + no_parking_loss_count;
+				noParking.text = noParkingString [0] + " " + noParkingString [1] + " " + no_parking_loss_count;
 			} else if (mission_number == 2) {
-				crossed_redline_loss_count = int.Parse (crossedRedLineString [2].ToString ());
+				crossed_redline_loss_count = int.Parse (crossedRedLineString [2]);
 				++crossed_redline_loss_count;
-				crossedRedLine.text = "" + crossedRedLineString [0].ToString () + " " + crossedRedLineString [1].ToString () + " " + crossed_redline_loss_count;
+				crossedRedLine.text = crossedRedLineString [0] + " " + crossedRedLineString [1] + " " + crossed_redline_loss_count;
 			} 
 			else if (mission_number == 3) {
-				overspeeding_loss_count = int.Parse (overspeedingString [2].ToString ());
+				overspeeding_loss_count = int.Parse (overspeedingString [2]);
 				++overspeeding_loss_count;
-				overspeeding.text = "" + overspeedingString [0].ToString () + " " + overspeedingString [1].ToString () + " " + overspeeding_loss_count;
+				overspeeding.text = overspeedingString [0] + " " + overspeedingString [1] + " " + overspeeding_loss_count;
 			} else if (mission_number == 4) {
-				oneway_lane_loss_count = int.Parse (onewayLaneString [2].ToString ());
+				oneway_lane_loss_count = int.Parse (onewayLaneString [2]);
 				++oneway_lane_loss_count;
-				onewayLane.text = "" + onewayLaneString [0].ToString () + " " + onewayLaneString [1].ToString () + " " + oneway_lane_loss_count;
+				onewayLane.text = onewayLaneString [0] + " " + onewayLaneString [1] + " " + oneway_lane_loss_count;
 			} else if (mission_number == 5) {
-				traffic_jam_loss_count = int.Parse (trafficJamString [2].ToString ());
+				traffic_jam_loss_count = int.Parse (trafficJamString [2]);
 				++traffic_jam_loss_count;
-				trafficJam.text = "" + trafficJamString [0].ToString () + " " + trafficJamString [1].ToString () + " " + traffic_jam_loss_count;
+				trafficJam.text = trafficJamString [0] + " " + trafficJamString [1] + " " + traffic_jam_loss_count;
 			}
 		}
 	}
